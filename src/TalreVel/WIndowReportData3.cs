@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using Database;
 using TalreVel.Brilato;
 using CommonNamespace;
 

@@ -14,7 +14,7 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using System.Xml;
 using CommonNamespace;
-using TalreVel.Communications;
+using Communications;
 using TalreVel.Controls;
 using TalreVel.Source;
 using TalreVel.DB;

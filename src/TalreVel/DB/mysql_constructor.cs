@@ -319,7 +319,7 @@ namespace TalreVel.DB
                     cmd.CommandTimeout = 60;
                     cmd.CommandText = sql;
                     rdr = cmd.ExecuteReader();
-                    resCode = rdr.HasRows ? MySQL_Connection.tCode.mysql_ok : MySQL_Connection.tCode.mysql_norows;
+                    resCode = rdr.HasRows ? MySQL_Connection.tCode.mysql_ok : MySQL_Connection.tCode.mysql_notfound;
 
                     while ( rdr.Read() )
                     {

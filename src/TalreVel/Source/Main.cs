@@ -1,6 +1,6 @@
 using CommonNamespace;
 using TalreVel.Brilato;
-using TalreVel.Brilato.BrilatoDevice;
+using static TalreVel.Brilato.BrilatoDevice;
 using System;
 using System.Text;
 using System.Globalization;

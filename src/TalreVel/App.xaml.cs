@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TalreVel
+{
+    public partial class App : Application
+    {
+    }
+}
