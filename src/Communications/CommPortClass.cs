@@ -45,7 +45,8 @@ namespace Communications
 
         /// <summary>
         /// Opens portName with the current frame. DTR and RTS are raised to power the modem; a
-        /// port without modem lines (a pseudo-terminal) refuses them, which is logged and ignored.
+        /// port without modem lines (a pseudo-terminal) refuses them and parity, which is logged
+        /// and ignored.
         /// </summary>
         public ILoggerDescription.TypeError Open(string portName)
         {
@@ -54,7 +55,20 @@ namespace Communications
                 if (_port.IsOpen)
                     _port.Close();
                 _port.PortName = portName;
-                _port.Open();
+                try
+                {
+                    _port.Open();
+                }
+                catch (ArgumentException e)
+                {
+                    // A pseudo-terminal has no parity, and Linux refuses it there once the other
+                    // settings are already in place: go on without it.
+                    if (_port.Parity == Parity.None)
+                        throw;
+                    LogInformation("Parity " + e.Message);
+                    _port.Parity = Parity.None;
+                    _port.Open();
+                }
                 _strLastError = "";
             }
             catch (Exception e)
@@ -68,8 +82,7 @@ namespace Communications
             }
             catch (IOException e)
             {
-                if (_logger != null)
-                    _logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, string.Format("{0}: DTR/RTS {1}", ComName, e.Message));
+                LogInformation("DTR/RTS " + e.Message);
             }
             return ILoggerDescription.TypeError.no_error;
         }
@@ -188,6 +201,12 @@ namespace Communications
             {
                 return Fail(MethodInfo.GetCurrentMethod().ToString(), e);
             }
+        }
+
+        private void LogInformation(string msg)
+        {
+            if (_logger != null)
+                _logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, string.Format("{0}: {1}", ComName, msg));
         }
 
         private ILoggerDescription.TypeError Fail(string method, Exception e)

@@ -32,7 +32,16 @@ namespace FlowmeterStandIn
                 meter.SetOption(args[i]);
 
             SerialPort port = new SerialPort(args[0], 1200, Parity.Odd, 8, StopBits.One);
-            port.Open();
+            try
+            {
+                port.Open();
+            }
+            catch (ArgumentException)
+            {
+                // A pseudo-terminal reopened keeps no parity.
+                port.Parity = Parity.None;
+                port.Open();
+            }
             Console.WriteLine("Flowmeter stand-in on {0}", args[0]);
             List<byte> rx = new List<byte>();
             byte[] buf = new byte[512];
