@@ -179,6 +179,8 @@ namespace TalreVel.Tests
                 channel.CommPort.Close();
                 Assert.Equal(ILoggerDescription.TypeError.commerror_error, t.Result);
                 Assert.True(sw.ElapsedMilliseconds < 5000);
+                // The next run opens the same port again.
+                Assert.Equal(ILoggerDescription.TypeError.no_error, channel.CommPort.Open(_f.BarePort));
             });
         }
 
@@ -231,11 +233,9 @@ namespace TalreVel.Tests
         [Fact]
         public void ReadAnyData_ReturnsAReplyWrittenInTwoPartsInOneCall()
         {
-            CommPortClass port = new CommPortClass(null);
-            Assert.Equal(ILoggerDescription.TypeError.no_error, port.Open(_f.BarePort));
-            try
+            WithChannel(_f.BarePort, null, channel =>
             {
-                port.SetTimeouts(300, 0, 2000, 0, 10000);
+                channel.CommPort.SetTimeouts(300, 0, 2000, 0, 10000);
                 Task meter = Task.Run(() =>
                 {
                     _f.BareMeter.WriteData(new byte[] { 1, 2, 3 }, 0, 3);
@@ -245,14 +245,10 @@ namespace TalreVel.Tests
                 byte[] buf = new byte[16];
                 int n = 0;
                 bool stop = false;
-                Assert.Equal(ILoggerDescription.TypeError.no_error, port.ReadAnyData(buf, 0, buf.Length, 2000, ref n, ref stop));
+                Assert.Equal(ILoggerDescription.TypeError.no_error, channel.CommPort.ReadAnyData(buf, 0, buf.Length, 2000, ref n, ref stop));
                 meter.Wait();
                 Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, buf[0..n]);
-            }
-            finally
-            {
-                port.Close();
-            }
+            });
         }
 
         [Fact]
