@@ -2,6 +2,8 @@
 # Builds the whole solution and runs all tests, installing and starting what they need.
 set -e
 cd "$(dirname "$0")"
+# The serial tests join two pseudo-terminals with socat.
+command -v socat >/dev/null || (apt-get update && apt-get install -y socat)
 dotnet build TalreVel.sln
 # Database layer: a private MariaDB server on 127.0.0.1 (its own data folder and a free port) with
 # src/TalreVel/DB/brilato.sql loaded and a user for the tests, named in the settings file that
