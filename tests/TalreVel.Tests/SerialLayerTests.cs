@@ -22,10 +22,18 @@ namespace TalreVel.Tests
         internal readonly CommPortClass BareMeter = new CommPortClass(null);
         private readonly List<Process> _processes = new List<Process>();
         private readonly string _tmp;
+        private static int _instances;
 
-        public SerialFixture()
+        public SerialFixture() : this("0=5889 1=0x0203 2=7")
         {
-            string tmp = _tmp = Path.Combine(Path.GetTempPath(), "talrevel-" + Environment.ProcessId + "-");
+        }
+
+        /// <summary>
+        /// registers: the stand-in's register image, "REG=VALUE ...".
+        /// </summary>
+        protected SerialFixture(string registers)
+        {
+            string tmp = _tmp = Path.Combine(Path.GetTempPath(), "talrevel-" + Environment.ProcessId + "-" + Interlocked.Increment(ref _instances) + "-");
             MeterPort = tmp + "program";
             BarePort = tmp + "bare-program";
             Start("socat", "-d -d pty,raw,echo=0,link=" + tmp + "meter pty,raw,echo=0,link=" + MeterPort, null);
@@ -39,7 +47,7 @@ namespace TalreVel.Tests
                 dir = Path.GetDirectoryName(dir);
             string standIn = Path.Combine(dir, "stubs/FlowmeterStandIn/bin", config, "net10.0/FlowmeterStandIn.dll");
             ManualResetEventSlim ready = new ManualResetEventSlim();
-            Start("dotnet", standIn + " " + tmp + "meter id=000001 0=5889 1=0x0203 2=7", ready);
+            Start("dotnet", standIn + " " + tmp + "meter id=000001 " + registers, ready);
             Assert.True(ready.Wait(30000), "the flowmeter stand-in did not start");
             Assert.Equal(ILoggerDescription.TypeError.no_error, BareMeter.Open(tmp + "bare-meter"));
         }
