@@ -2023,6 +2023,7 @@ namespace TalreVel
             // The range is stored only after the read-back matched.
             _verificationData.DynRangeMin = (float)newMinFlow;
             _verificationData.DynRangeMax = (float)newMaxFlow;
+            AddInfoToDatabase(_verificationData);
             s = string.Format("{0}", CommonNamespace.StringProvider.GetString("HARTCalibr_VerificationSuccessfullyCompleted"));
             logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, s);
             _mainWnd.SetStatusInfo_Status(s);
@@ -2076,7 +2077,7 @@ namespace TalreVel
     /// <summary>
     /// Parses the short-frame reply to HART command 0. No long address is known yet, so only the
     /// checksum check is used, not ControlHARTOrdinaryFrame. The header must be delimiter 0x06,
-    /// address byte 0x80, command 0 and byte count 0x18 (24 = 2 status + 22 data, with data from
+    /// the address byte sent in the request, command 0 and byte count 0x18 (24 = 2 status + 22 data, with data from
     /// ind+6). The bytes at ind+7, ind+8 and ind+15..ind+17 make up the 5-byte address that every
     /// later long frame is sent to. The byte at ind+12 is returned as AdapterVersion, which later
     /// sets AdapterType.
@@ -2090,7 +2091,7 @@ namespace TalreVel
             if (!ControlHARTCrc(hartId, inputBuffer, ref ind, ref nBytesRead))
                 return false;
 
-            if (inputBuffer[ind + 0] != 0x06 || inputBuffer[ind + 1] != 0x80)
+            if (inputBuffer[ind + 0] != 0x06 || inputBuffer[ind + 1] != (byte)(128 + _mainWnd.AppSettings.Common.HartAddr))
             {
                 logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, CommonNamespace.StringProvider.GetString("HARTCalibr_MismatchInBytes0and1"));
                 return false;
@@ -2342,6 +2343,8 @@ namespace TalreVel
     #region Form controls handling
     private void InitControls()
     {
+        toolbarExecuteText.Content = CommonNamespace.StringProvider.GetString(CommonNamespace.StringProvider.Toolbar_Execute);
+        toolbarResetText.Content = CommonNamespace.StringProvider.GetString(CommonNamespace.StringProvider.Toolbar_Stop);
         try
         {
             System.IO.Ports.SerialPort.GetPortNames();

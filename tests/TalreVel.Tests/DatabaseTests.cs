@@ -14,8 +14,6 @@ namespace TalreVel.Tests
     /// </summary>
     public class DatabaseTests
     {
-        private enum Wiring { Voltage, Current }
-
         private static DBTunesSimple Tunes()
         {
             DBTunesSimple tunes = DBTunesSimple.Load(Environment.GetEnvironmentVariable("TALREVEL_DB_SETTINGS") ?? "");
@@ -170,7 +168,7 @@ namespace TalreVel.Tests
             DBHart_VerificationTbl_Data d = new DBHart_VerificationTbl_Data
             {
                 uniqueId = new byte[] { 0xA1, 2, 3, 4, 5, 6, 7, (byte)(0xF0 + tag) }, datetime = new DateTime(0), serial = serial,
-                devtype = 5889, du = 6.36f, maxflow = 12.5f, bound = bound, etalonr = 250.5f, method = Wiring.Current,
+                devtype = 5889, du = 6.36f, maxflow = 12.5f, bound = bound, etalonr = 250.5f, method = AppSettings_Common.tMethod.current_method,
                 adaptertype = adaptertype, q1 = 0, q2 = 12.5f, u1 = 1000.25, u2 = 5000.5, i1 = 4.001, i2 = 19.998,
                 r1 = 250.5, r2 = 250.5, e1 = 0.01, e2 = double.NaN, er1 = 0.016, er2 = 0.016, c1 = true, c2 = false,
                 dr1 = 0, dr2 = 12.5f

@@ -63,10 +63,9 @@ namespace TalreVel.DB
         public int bound;
         public float etalonr;
         /// <summary>
-        /// The wiring method (AppSettings_Common.tMethod), stored as its number; a read leaves it
-        /// as it is.
+        /// Stored as its number; a read leaves it as it is.
         /// </summary>
-        public Enum method;
+        public AppSettings_Common.tMethod method;
         public int adaptertype;
         public float q1;
         public float q2;
@@ -98,7 +97,7 @@ namespace TalreVel.DB
                 CodeConverter.BinByteToAsciiByte(uniqueId, i, hex, i * 2);
             object[] row = { "'" + Encoding.ASCII.GetString(hex) + "'",
                              datetime.Ticks == 0 ? "NOW()" : "'" + datetime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'",
-                             serial, devtype, du, maxflow, bound, etalonr, System.Convert.ToInt32(method), adaptertype,
+                             serial, devtype, du, maxflow, bound, etalonr, (int)method, adaptertype,
                              q1, q2, u1, u2, i1, i2, r1, r2, e1, e2, er1, er2, c1 ? 1 : 0, c2 ? 1 : 0, dr1, dr2 };
             DBFlowmeter.ReplaceNanNullInObjectArray(row);
             names.Clear();
