@@ -11,7 +11,8 @@ namespace TalreVel
     /// <summary>
     /// The main window: hosts the category windows, starts their jobs from the menu and serves them
     /// message boxes, dialogs, the status bar and the busy indicator. Its services may be called from
-    /// worker threads; they run on the UI thread and return when done.
+    /// worker threads; they run on the UI thread and return when done, except the status text,
+    /// which is posted to the UI thread without waiting.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -160,7 +161,7 @@ namespace TalreVel
 
         public void SetStatusInfo_Status(string status)
         {
-            Dispatcher.Invoke(() => textStatus.Text = status);
+            Dispatcher.BeginInvoke(new Action(() => textStatus.Text = status));
         }
 
         /// <summary>

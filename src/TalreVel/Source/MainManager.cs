@@ -137,8 +137,11 @@ namespace TalreVel.Source
                         throw new Exception(_communicationChannel.GetStrLastError());
                     _communicationChannel.Stop = false;
                     _brilatoDevice.Params4WriteWork = request;
-                    if (_brilatoDevice.WorkLoop_WriteParams() == ILoggerDescription.TypeError.no_error)
+                    ILoggerDescription.TypeError terr = _brilatoDevice.WorkLoop_WriteParams();
+                    if (terr == ILoggerDescription.TypeError.no_error)
                         _mainWnd.SetStatusInfo_Status(StringProvider.GetString("Status_Success"));
+                    else if (terr == ILoggerDescription.TypeError.timeout_error)
+                        throw new Exception(StringProvider.GetString("Operation_Timeout"));
                     else
                         throw new Exception(_brilatoDevice.GetStrLastError());
                 }
