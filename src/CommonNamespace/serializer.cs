@@ -9,23 +9,25 @@ namespace CommonNamespace {
 
         public static bool Save(object obj, string filename) {
 	    bool returnValue = false;
-	    // A bare file name has no directory part, so CreateDirectory throws and Save returns false
-	    // without writing.
+	    // A bare file name has no directory part and is written to the current folder.
 	    string path = Path.GetDirectoryName(filename);
 	    try {
-		if (!Directory.Exists(path)) {
+		if (!string.IsNullOrEmpty(path) && !Directory.Exists(path)) {
 		    Directory.CreateDirectory(path);
 		}
 	    } catch (Exception) {
 		return false;
 	    }
-            // The file is truncated here, so a failed serialization leaves it empty or partial
-            // while Save returns false.
-            StreamWriter rdr = new StreamWriter(filename, false, System.Text.Encoding.UTF8);
+            // The object is serialized in memory first, so a failed serialization leaves the
+            // existing file as it was.
+            MemoryStream stream = new MemoryStream();
+            StreamWriter rdr = new StreamWriter(stream, System.Text.Encoding.UTF8);
             try
             {
                 XmlSerializer ser = new XmlSerializer(obj.GetType());
                 ser.Serialize(rdr, obj);
+                rdr.Flush();
+                File.WriteAllBytes(filename, stream.ToArray());
 		returnValue = true;
             }
             catch (Exception)

@@ -54,5 +54,25 @@ namespace TalreVel.Tests
             Assert.Equal("/dev/ttyS7", copy.Common.CommPort);
             Assert.Equal(150, copy.PrintLabels.Zoom);
         }
+
+        [Fact]
+        public void Save_WritesABareFileNameAndAFailedSaveKeepsTheFileAsItWas()
+        {
+            AppSettings s = new AppSettings();
+            s.Common.CommPort = "/dev/ttyS7";
+            string name = Path.GetRandomFileName();
+            try
+            {
+                Assert.True(s.Save(name));
+                Assert.Equal("/dev/ttyS7", AppSettings.Load(name).Common.CommPort);
+                // A dictionary cannot be written as XML.
+                Assert.False(CommonNamespace.Serializer.Save(new System.Collections.Generic.Dictionary<int, int>(), name));
+                Assert.Equal("/dev/ttyS7", AppSettings.Load(name).Common.CommPort);
+            }
+            finally
+            {
+                File.Delete(name);
+            }
+        }
     }
 }
