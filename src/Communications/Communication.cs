@@ -320,9 +320,9 @@ namespace Communications
 		internal CommonNamespace.ILoggerDescription.TypeError RecieveModemAnswerEx(string cmd, string ans1, string ans2, int msTimeout, ref bool stop)
 		{
 			// Collects replies until one contains ans1 or ans2. A reply that does not match leaves
-			// the wait running, since later chunks may complete it. Only the deadline or stop ends
-			// it. At the deadline the result is a comm error with the unexpected-answer text, or a
-			// timeout if nothing arrived at all.
+			// the wait running, since later chunks may complete it. Only the deadline, stop or a
+			// read error ends it. At the deadline the result is a timeout, with the
+			// unexpected-answer text when something other than the answers arrived.
 			string ansBuff = "";
 			DateTime stime = System.DateTime.Now;
 			CommonNamespace.ILoggerDescription.TypeError res;
@@ -355,7 +355,7 @@ namespace Communications
 						else
 						{
 							AddMessageInt(_strLastError);
-							res = CommonNamespace.ILoggerDescription.TypeError.commerror_error;
+							res = CommonNamespace.ILoggerDescription.TypeError.timeout_error;
 							break;
 						}
 					}
@@ -385,11 +385,14 @@ namespace Communications
 					}
 					else
 					{
-						// Errors other than timeout are not returned here. The loop runs on until
-						// stop or the deadline.
+						// A read error other than a timeout, such as a lost port, ends the wait.
 						if (res == CommonNamespace.ILoggerDescription.TypeError.timeout_error)
 						{
 							System.Threading.Thread.Sleep(1);
+						}
+						else
+						{
+							break;
 						}
 					}
 				}

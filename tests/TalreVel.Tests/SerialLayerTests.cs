@@ -197,10 +197,7 @@ namespace TalreVel.Tests
         /// </summary>
         private void AnswerOnce(bool goodCrc)
         {
-            byte[] req = new byte[0x400];
-            int n = 0;
-            bool stop = false;
-            Assert.Equal(ILoggerDescription.TypeError.no_error, _f.BareMeter.ReadAnyData(req, 0, req.Length, 5000, ref n, ref stop));
+            byte[] req = ReadOnBareMeter(5000);
             byte[] modbus = { 1, 3, 2, 0x12, 0x34, 0, 0 };
             ushort crc = CheckSumm.Crc16DDD(modbus, 5);
             modbus[5] = (byte)crc;
@@ -216,13 +213,23 @@ namespace TalreVel.Tests
             Assert.Equal(ILoggerDescription.TypeError.no_error, _f.BareMeter.WriteData(reply.ToArray(), 0, reply.Count));
         }
 
+        /// <summary>
+        /// Reads what earlier tests left unanswered on the test's meter end, then what the program
+        /// sends next.
+        /// </summary>
+        private byte[] ReadOnBareMeter(int msTimeout)
+        {
+            byte[] req = new byte[0x400];
+            int n = 0;
+            bool stop = false;
+            _f.BareMeter.ReadAnyData(req, 0, req.Length, msTimeout, ref n, ref stop);
+            return req[0..n];
+        }
+
         [Fact]
         public void ReplyWithBadCrc_IsNotAccepted()
         {
-            byte[] stale = new byte[0x400];
-            int n = 0;
-            bool stop = false;
-            _f.BareMeter.ReadAnyData(stale, 0, stale.Length, 100, ref n, ref stop);
+            ReadOnBareMeter(100);
             WithChannel(_f.BarePort, null, channel =>
             {
                 string err = "";
@@ -235,6 +242,54 @@ namespace TalreVel.Tests
                 Assert.Equal(ILoggerDescription.TypeError.no_error, Read(channel, buf, 3000, ref err));
                 meter.Wait();
                 Assert.Equal(0x1234, (buf.RxBuffer[3] << 8) | buf.RxBuffer[4]);
+            });
+        }
+
+        [Fact]
+        public void ModbusRtuWriteOfOneRegister_AcceptsTheReplyThatEqualsTheRequest()
+        {
+            ReadOnBareMeter(100);
+            WithChannel(_f.BarePort, null, channel =>
+            {
+                Buffers buf = new Buffers();
+                byte[] req = { 1, 6, 0, 4, 0x12, 0x34, 0, 0 };
+                ushort crc = CheckSumm.Crc16(req, 6);
+                req[6] = (byte)crc;
+                req[7] = (byte)(crc >> 8);
+                Array.Copy(req, buf.TxBuffer, req.Length);
+                buf.TxLength = req.Length;
+                Task meter = Task.Run(() =>
+                {
+                    byte[] got = ReadOnBareMeter(5000);
+                    _f.BareMeter.WriteData(got, 0, got.Length);
+                });
+                string err = "";
+                ILoggerDescription.TypeError res = channel.CommunicationProtocol.Transaction(buf, 2000, CommunicationParams.tProtocol.modbusrtu, ref err);
+                meter.Wait();
+                Assert.Equal(ILoggerDescription.TypeError.no_error, res);
+                Assert.Equal(req, buf.RxBuffer[0..8]);
+            });
+        }
+
+        [Fact]
+        public void FindModem_TriesAgainAfterAGarbledAnswer()
+        {
+            ReadOnBareMeter(100);
+            WithChannel(_f.BarePort, null, channel =>
+            {
+                ModemInitter modem = new ModemInitter();
+                modem.SetCommPortClass(channel.CommPort);
+                Task meter = Task.Run(() =>
+                {
+                    ReadOnBareMeter(5000);
+                    _f.BareMeter.WriteData(new byte[] { 0x8F, 0xF3, 0x1C }, 0, 3);
+                    ReadOnBareMeter(5000);
+                    _f.BareMeter.WriteData(System.Text.Encoding.ASCII.GetBytes("\r\nOK\r\n"), 0, 6);
+                });
+                bool quit = false;
+                ILoggerDescription.TypeError res = modem.FindModem(channel.CommPort.ComBaudRate, ref quit);
+                meter.Wait();
+                Assert.Equal(ILoggerDescription.TypeError.no_error, res);
             });
         }
 
