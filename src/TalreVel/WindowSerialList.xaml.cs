@@ -138,6 +138,11 @@ namespace TalreVel {
                         , StringProvider.GetString("MessageBoxes_Confirmation"), System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.OK)
                 {
                     this._serialsData.Remove(this.listSerials.SelectedItem as WindowSerialList_Data);
+                    // The rows after it move up one place, so a new row's Count + 1 stays unique.
+                    for (int i = 0; i < this._serialsData.Count; i++) {
+                        this._serialsData[i].Position = (uint)(i + 1);
+                        this._serialsData[i].ForceUpdate();
+                    }
                 }
             } catch (System.Exception eXc) {
                 System.Windows.MessageBox.Show(eXc.Message, StringProvider.GetString("MessageBoxes_Exception"), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);

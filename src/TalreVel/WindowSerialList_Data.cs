@@ -46,6 +46,7 @@ namespace TalreVel
       public void ForceUpdate()
       {
          OnPropertyChanged("Position");
+         OnPropertyChanged("StrPosition");
          OnPropertyChanged("Serial");
          OnPropertyChanged("StrSerial");
       }

@@ -177,5 +177,13 @@ namespace TalreVel.Tests
             // The shared table keeps its own access.
             Assert.Equal(tAccess.keyaccess, BrilatoDevice_ParamsDescr.Get().GetParam(tPublicType.U1).Access);
         }
+
+        [Fact]
+        public void GetParam_ByAddressKeepsTheDateTimeTypeOfTheClock()
+        {
+            BrilatoDevice_Data data = new BrilatoDevice_Data();
+            BrilatoDevice_ParamsDescr.Param byType = data.GetParam(tPublicType.RTCBcd);
+            Assert.Equal(BrilatoDevice_ParamsDescr.Param.tDateTimeType.bcd, data.GetParam(byType.Addr).DateTimeType);
+        }
     }
 }

@@ -85,7 +85,7 @@ namespace TalreVel.Brilato
 
             if ((param = descr.GetParam(addr)) != null)
             {
-                BrilatoDevice_ParamsDescr.Param newParam = new BrilatoDevice_ParamsDescr.Param(param.Addr, param.PublicType, param.ValueType, param.Access, param.Length, param.StrName, param.List);
+                BrilatoDevice_ParamsDescr.Param newParam = new BrilatoDevice_ParamsDescr.Param(param.Addr, param.PublicType, param.ValueType, param.Access, param.Length, param.StrName, param.List, param.DateTimeType);
                 CorrectAccess(newParam);
                 return newParam;
             }

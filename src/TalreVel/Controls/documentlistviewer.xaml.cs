@@ -40,6 +40,8 @@ namespace TalreVel.Controls
         internal void AddDocument(Panel doc)
         {
             DocumentViewer dv = new DocumentViewer { Container = { Child = doc }};        
+            // A page added later shows at the zoom already chosen.
+            dv.Container.LayoutTransform = new ScaleTransform(_zoomFactor, _zoomFactor);
             _documents.Add(dv);
             documentsContainer.Children.Add(dv);
         }
