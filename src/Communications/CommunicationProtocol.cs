@@ -221,9 +221,9 @@ namespace Communications
                             _buf.RxLength += nBytesRead;
 
                             // Начинаем проверку только в том случае если данных получили больше, 
-                            // чем отправили. A reply equal to the request (a Modbus write of
-                            // one register or coil) is thus analyzed as it is, not taken for an
-                            // echo.
+                            // чем отправили
+                            // A reply equal to the request (a Modbus write of one register or
+                            // coil) is thus analyzed as it is, not taken for an echo.
 
                             if (_buf.RxLength > _buf.TxLength)
                             {
