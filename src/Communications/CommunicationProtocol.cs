@@ -250,19 +250,6 @@ namespace Communications
                                     _buf.RxLength -= _buf.TxLength;
                                     Array.Copy(_buf.RxBuffer,_buf.TxLength, _buf.RxBuffer,0, _buf.RxLength);
                                 }
-
-                                // Проверяем длину полученных байт, если она 0 или не достигает
-                                // требуемой, то пропускаем данную итерацию цикла (к следующему)
-
-                                if (_buf.RxLength == 0)
-                                {
-                                    // Only the echo has arrived so far, so keep waiting. This
-                                    // error value is overwritten by the next read or by the time
-                                    // check.
-                                    err = ILoggerDescription.TypeError.timeout_error;
-                                    Thread.Sleep(1);
-                                    continue;
-                                }
                             }
 
                             // Полученые байты можно анализировать на предмет корректности  
