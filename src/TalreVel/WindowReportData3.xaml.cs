@@ -14,7 +14,7 @@ using CommonNamespace;
 namespace TalreVel
 {
     /// <summary>
-    /// Логика взаимодействия для WIndowReportData3.xaml
+    /// Логика взаимодействия для WindowReportData3.xaml
     /// </summary>
     public partial class WindowReportData3 : Window
     {
