@@ -65,8 +65,7 @@ namespace CommonNamespace
 		public static byte BinByteToBcdByte(byte Src)
 		{
 			// This is valid for 0-99 only; 42 gives 0x42.
-			byte dst = (byte)((Src / 10) << 4 | (Src % 10));
-			return dst;
+			return (byte)((Src / 10) << 4 | (Src % 10));
 		}
 
 		/// <summary>
@@ -75,8 +74,7 @@ namespace CommonNamespace
 		public static byte BcdByteToBinByte(byte Src)
 		{
 			// Nibbles above 9 are not rejected, so 0x1A gives 20.
-			byte dst = (byte)(((Src >> 4) * 10) + (Src & 15));
-			return dst;
+			return (byte)(((Src >> 4) * 10) + (Src & 15));
 		}
 
 	}

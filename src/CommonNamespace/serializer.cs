@@ -21,12 +21,12 @@ namespace CommonNamespace {
             // The object is serialized in memory first, so a failed serialization leaves the
             // existing file as it was.
             MemoryStream stream = new MemoryStream();
-            StreamWriter rdr = new StreamWriter(stream, System.Text.Encoding.UTF8);
+            StreamWriter writer = new StreamWriter(stream, System.Text.Encoding.UTF8);
             try
             {
                 XmlSerializer ser = new XmlSerializer(obj.GetType());
-                ser.Serialize(rdr, obj);
-                rdr.Flush();
+                ser.Serialize(writer, obj);
+                writer.Flush();
                 File.WriteAllBytes(filename, stream.ToArray());
 		returnValue = true;
             }
@@ -35,7 +35,7 @@ namespace CommonNamespace {
             }
             finally
             {
-                rdr.Close();
+                writer.Close();
             }
 	    return returnValue;
         }

@@ -3309,7 +3309,7 @@ namespace TalreVel
         ILoggerDescription.TypeError terr = ILoggerDescription.TypeError.no_error;
         if (protoType == Communications.CommunicationParams.tProtocol.hart_peer_to_peer && !_modbusOverHARTFuncRecognized)
         {
-            if ((terr = brilato.IdentifyModbusOverHATRFunction(protoType)) != ILoggerDescription.TypeError.no_error)
+            if ((terr = brilato.IdentifyModbusOverHARTFunction(protoType)) != ILoggerDescription.TypeError.no_error)
                 return terr;
             _modbusOverHARTFuncRecognized = true;
         }

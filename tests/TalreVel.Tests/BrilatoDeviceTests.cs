@@ -72,7 +72,7 @@ namespace TalreVel.Tests
             BrilatoDevice brilato = Connect(port, out channel);
             try
             {
-                Assert.Equal(ILoggerDescription.TypeError.no_error, brilato.IdentifyModbusOverHATRFunction(P2P));
+                Assert.Equal(ILoggerDescription.TypeError.no_error, brilato.IdentifyModbusOverHARTFunction(P2P));
                 Assert.Equal(ILoggerDescription.TypeError.no_error, brilato.ReadDataDiapason(0, 3, P2P));
                 UInt16 devtype = brilato.GetDeviceType();
                 UInt16 version = brilato.GetSoftwareVersion();

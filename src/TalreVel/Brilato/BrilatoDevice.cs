@@ -270,7 +270,7 @@ namespace TalreVel.Brilato
         /// read of the version registers, and keeps it on the protocol. A meter that answers none
         /// leaves HART_BRILATO_FUNCTION_LEGAL set and gives timeout_error.
         /// </summary>
-        public ILoggerDescription.TypeError IdentifyModbusOverHATRFunction(CommunicationParams.tProtocol protoType)
+        public ILoggerDescription.TypeError IdentifyModbusOverHARTFunction(CommunicationParams.tProtocol protoType)
         {
             ILoggerDescription.TypeError terr;
 

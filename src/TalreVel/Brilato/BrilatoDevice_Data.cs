@@ -218,14 +218,12 @@ namespace TalreVel.Brilato
         /// </summary>
         public UInt16 GetUInt16(ushort addr)
         {
-            UInt16 res = BitConverter.ToUInt16(_memoryMap.MemoryMap, addr * 2);
-            return res;
+            return BitConverter.ToUInt16(_memoryMap.MemoryMap, addr * 2);
         }
 
         public Int16 GetSInt16(ushort addr)
         {
-            Int16 res = BitConverter.ToInt16(_memoryMap.MemoryMap, addr * 2);
-            return res;
+            return BitConverter.ToInt16(_memoryMap.MemoryMap, addr * 2);
         }
 
         /// <summary>
@@ -234,20 +232,17 @@ namespace TalreVel.Brilato
         /// </summary>
         public UInt32 GetUInt32(ushort addr)
         {
-            UInt32 res = BitConverter.ToUInt32(_memoryMap.MemoryMap, addr * 2);
-            return res;
+            return BitConverter.ToUInt32(_memoryMap.MemoryMap, addr * 2);
         }
 
         public Int32 GetSInt32(ushort addr)
         {
-            Int32 res = BitConverter.ToInt32(_memoryMap.MemoryMap, addr * 2);
-            return res;
+            return BitConverter.ToInt32(_memoryMap.MemoryMap, addr * 2);
         }
 
         public float GetFloat(ushort addr)
         {
-            float res = BitConverter.ToSingle(_memoryMap.MemoryMap, addr * 2);
-            return res;
+            return BitConverter.ToSingle(_memoryMap.MemoryMap, addr * 2);
         }
 
         /// <summary>
@@ -255,8 +250,7 @@ namespace TalreVel.Brilato
         /// </summary>
         public double GetDouble(ushort addr)
         {
-            double res = BitConverter.ToDouble(_memoryMap.MemoryMap, addr * 2);
-            return res;
+            return BitConverter.ToDouble(_memoryMap.MemoryMap, addr * 2);
         }
     }
 }

@@ -9,10 +9,10 @@ namespace TalreVel.Brilato
         public const string DEFAULT_NAME = "---";
         public const string DEFAULT_VALUE = "---";
 
-        private string _name = "---";
+        private string _name = DEFAULT_NAME;
         public string Name { get { return _name; } set { _name = value; } }
 
-        private string _value = "---";
+        private string _value = DEFAULT_VALUE;
         public string Value { get { return _value; } set { _value = value; } }
         
         private BrilatoDevice_ParamsDescr.Param.tPublicType _publicType;
@@ -25,15 +25,15 @@ namespace TalreVel.Brilato
         public BrilatoDevice_StringParameter()
         {
             _publicType = BrilatoDevice_ParamsDescr.Param.tPublicType.Size; // here - just dummy value
-            _name = "---";
-            _value = "---";
+            _name = DEFAULT_NAME;
+            _value = DEFAULT_VALUE;
         }
 
         public BrilatoDevice_StringParameter(BrilatoDevice_ParamsDescr.Param.tPublicType param)
         {
             _publicType = param;
-            _name = "---";
-            _value = "---";
+            _name = DEFAULT_NAME;
+            _value = DEFAULT_VALUE;
         }
         
         /// <summary>
@@ -41,8 +41,8 @@ namespace TalreVel.Brilato
         /// </summary>
         internal void ClearStrValues()
         {
-            _name = "---";
-            _value = "---";
+            _name = DEFAULT_NAME;
+            _value = DEFAULT_VALUE;
         }
     }
 }
