@@ -316,7 +316,7 @@ namespace TalreVel
 					{
 					_du = brilatoRec.m_du;
 					_maxFlow = brilatoRec.m_flowmax;
-					_devtype = (UInt16)brilatoRec.m_devtype;
+					_devtype = brilatoRec.m_devtype;
 					retVal = true;
 					}
 				dbHart = null;

@@ -2847,9 +2847,9 @@ namespace TalreVel
         // The subquery takes, for each column-3 value among rows with column 7 above 0, the
         // largest column-0 value. The outer query then returns those rows, one per serial.
         subQuery = string.Format("SELECT MAX(`{0}`) FROM `{1}`.`{2}` WHERE ( ({3}) AND (`{4}`>0) ) GROUP BY `{5}`",
-          DBHart_VerificationTbl.StrColNames[0], "brilato", "hartverification", condition, DBHart_VerificationTbl.StrColNames[7], DBHart_VerificationTbl.StrColNames[3]);
+          DBHart_VerificationTbl.StrColNames[0], DBStrings._brilatodatabase, DBStrings._hartverification, condition, DBHart_VerificationTbl.StrColNames[7], DBHart_VerificationTbl.StrColNames[3]);
         query = string.Format("SELECT * FROM `{0}`.`{1}` WHERE `{2}`=ANY({3});",
-          "brilato", "hartverification", DBHart_VerificationTbl.StrColNames[0], subQuery);
+          DBStrings._brilatodatabase, DBStrings._hartverification, DBHart_VerificationTbl.StrColNames[0], subQuery);
         if (!dbHelper.HartVerification_GetRecords(query, records))
             return false;
         if (records.Count == 0)
@@ -2886,7 +2886,7 @@ namespace TalreVel
         outAdapterNames.Clear();
         for (i = 0; i < records.Count; i++)
         {
-            outSerials.Add((uint)records[i].serial);
+            outSerials.Add(records[i].serial);
             id = "";
             for (j = 0; j < records[i].uniqueId.Length; j++)
                 id += records[i].uniqueId[j].ToString("X2");

@@ -101,8 +101,8 @@ namespace TalreVel.DB
     }
 
     /// <summary>
-    /// Name and Comment are escaped when SQL is built. Type and Default go into the statement as
-    /// written.
+    /// DBFlowmeterEx escapes Name and Comment when it builds SQL; MySQL_Constructor puts them in as
+    /// written. Type and Default always go into the statement as written.
     /// </summary>
     class DBParDescr
     {

@@ -523,7 +523,7 @@ namespace TalreVel.DB
           // case. Any other lookup result, such as mysql_fail, is returned as is and id is left
           // unchanged.
           bool updaterec = true;
-          bool insertnew = true;
+          bool rowexists = true;
           long oldid = 0;
           tCode result = tCode.mysql_fail;
           DBFlowmeterRecBin oldrec = null;
@@ -542,7 +542,7 @@ namespace TalreVel.DB
               case tCode.mysql_ok:
               case tCode.mysql_notfound:
               {
-                // insertnew stays true exactly when a row already exists, and then selects
+                // rowexists is true exactly when a row already exists, and then selects
                 // archive-and-update over a fresh insert. updaterec turns false only when the
                 // existing row matches rec.
                 if (result == tCode.mysql_ok)
@@ -550,11 +550,11 @@ namespace TalreVel.DB
                   if (rec.IsEquals(oldrec)) updaterec = false;
                 }
                 else
-                  insertnew = false;
+                  rowexists = false;
 
                 if (updaterec)
                 {
-                  if (insertnew)
+                  if (rowexists)
                   {
                     // The archive copy has to run before the update because it copies whatever the
                     // row holds at that moment. Reversing the two would put the new values in
@@ -585,7 +585,7 @@ namespace TalreVel.DB
                 }
                 else
                 {
-                  if (insertnew)
+                  if (rowexists)
                   {
                     if (fields != null)
                     {
@@ -617,7 +617,6 @@ namespace TalreVel.DB
           // first, whatever flags are set.
           int fieldscount = 0;
           tCode result = tCode.mysql_fail;
-          tCode tmpresult = tCode.mysql_fail;
           DBFlowmeterRecBin oldrec = null;
           string sqc = "";
           string tmpsqc = "";

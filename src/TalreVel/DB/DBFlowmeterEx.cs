@@ -123,8 +123,8 @@ namespace TalreVel.DB
         }
 
         /// <summary>
-        /// Equal settings (IsEquals) keep the current link. Null or different settings replace the
-        /// held ones. The old link is closed only if the old settings used the database.
+        /// Equal settings (IsEquals) keep the held ones. Null or different settings replace them,
+        /// and the old link is closed first only if the old settings used the database.
         /// </summary>
         internal void SetTunes(DBTunesSimple tunes, ref String strerror, Boolean enableMessage)
         {
@@ -405,7 +405,7 @@ namespace TalreVel.DB
                     case tCode.mysql_ok:
                         break;
 
-                    // An enum with no values is a normal result here, so the operator sees no
+                    // A column that does not exist is a normal result here, so the operator sees no
                     // message.
                     case tCode.mysql_notfound:
                         break;

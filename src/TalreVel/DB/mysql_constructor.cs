@@ -222,7 +222,7 @@ namespace TalreVel.DB
                             dbname, table, writeNames, writeValues);
                     using (MySqlCommand cmd = new MySqlCommand( sql, conn.Connection ))
                     {
-                        cmd.CommandTimeout = 60;
+                        cmd.CommandTimeout = MySQL_Connection.commandtimeout;
                         cmd.CommandText = sql;
                         cmd.ExecuteNonQuery();
                         id = cmd.LastInsertedId;
@@ -277,7 +277,7 @@ namespace TalreVel.DB
 
                     using(MySqlCommand cmd = new MySqlCommand(sql, conn.Connection))
                     {
-                        cmd.CommandTimeout = 60;
+                        cmd.CommandTimeout = MySQL_Connection.commandtimeout;
                         cmd.CommandText = sql;
                         cmd.ExecuteNonQuery();
                         resCode = MySQL_Connection.tCode.mysql_ok;
@@ -316,7 +316,7 @@ namespace TalreVel.DB
                     if (conn.Check(ref strerror) == false) return MySQL_Connection.tCode.mysql_fail;
 
                     cmd = new MySqlCommand( sql, conn.Connection );
-                    cmd.CommandTimeout = 60;
+                    cmd.CommandTimeout = MySQL_Connection.commandtimeout;
                     cmd.CommandText = sql;
                     rdr = cmd.ExecuteReader();
                     resCode = rdr.HasRows ? MySQL_Connection.tCode.mysql_ok : MySQL_Connection.tCode.mysql_notfound;
@@ -428,7 +428,7 @@ namespace TalreVel.DB
                     if (conn.Check(ref strerror) == false) return MySQL_Connection.tCode.mysql_fail;
 
                     cmd = new MySqlCommand(sql, conn.Connection);
-                    cmd.CommandTimeout = 60;
+                    cmd.CommandTimeout = MySQL_Connection.commandtimeout;
                     cmd.CommandText = sql;
                     cmd.ExecuteNonQuery();
                     resCode = MySQL_Connection.tCode.mysql_ok;
@@ -468,7 +468,7 @@ namespace TalreVel.DB
                     if (conn.Check(ref strerror) == false) return MySQL_Connection.tCode.mysql_fail;
 
                     cmd = new MySqlCommand(sql, conn.Connection);
-                    cmd.CommandTimeout = 60;
+                    cmd.CommandTimeout = MySQL_Connection.commandtimeout;
                     cmd.CommandText = sql;
                     cmd.ExecuteNonQuery();
                     id = cmd.LastInsertedId;
@@ -514,7 +514,7 @@ namespace TalreVel.DB
                     if (conn.Check(ref strerror) == false) return MySQL_Connection.tCode.mysql_fail;
 
                     cmd = new MySqlCommand(sql, conn.Connection);
-                    cmd.CommandTimeout = 60;
+                    cmd.CommandTimeout = MySQL_Connection.commandtimeout;
                     rdr = cmd.ExecuteReader();
                     while (rdr.Read())
                     {
