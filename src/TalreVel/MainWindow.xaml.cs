@@ -17,7 +17,6 @@ namespace TalreVel
     public partial class MainWindow : Window
     {
         public enum tBrilatoDeviceType { TYPE_PIP90 = 5903 }
-        public enum tWiringMethod { Method4Wires = 0 }
         public enum tStandType { StandModeSingle = 0 }
 
         private string _settingsFolder = App.StartupPath + "\\Settings\\Exe\\";

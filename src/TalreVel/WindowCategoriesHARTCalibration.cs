@@ -49,7 +49,7 @@ namespace TalreVel
     /// Long-frame request delimiter. Replies are checked against
     /// Communications.CommunicationParams.HART_SLAVE instead.
     /// </summary>
-    public static byte HART_MASTER = 0x82;
+    public static byte HART_MASTER = CommunicationParams.HART_MASTER;
     private bool _modbusOverHARTFuncRecognized = false;
 
     #region Parameters
@@ -219,9 +219,8 @@ namespace TalreVel
 
     private System.Windows.Media.Imaging.BitmapImage LoadImage(string filename)
     {
-        System.Windows.Media.Imaging.BitmapImage bi = new System.Windows.Media.Imaging.BitmapImage(
+        return new System.Windows.Media.Imaging.BitmapImage(
             new Uri("/TalreVel;component/Resources/" + filename, UriKind.Relative));
-        return bi;
     }
 
     /// <summary>
@@ -305,9 +304,9 @@ namespace TalreVel
     /// </summary>
     internal bool StopThread()
     {
-        TimeSpan terror;
+        TimeSpan timeout;
         DateTime tstart;
-        terror = new TimeSpan(0, 0, 0, 3, 0500);
+        timeout = new TimeSpan(0, 0, 0, 3, 0500);
         // _quit must be set before the Set, because the worker tests it right after waking.
         _quit = true;
         BusyEvent.Set();
@@ -317,7 +316,7 @@ namespace TalreVel
         {
             tstart = DateTime.Now;
 
-            while ((_thread.IsAlive) && (DateTime.Now - tstart < terror))
+            while ((_thread.IsAlive) && (DateTime.Now - tstart < timeout))
                 Thread.Sleep(10);
         }
         catch (Exception exc)
@@ -423,7 +422,7 @@ namespace TalreVel
         // float byte order.
         bytes = BitConverter.GetBytes(current);
         CommonNamespace.Common.ReverseBytes(bytes, 0, 4);
-        Array.Copy((Array)bytes, 0, (Array)outputBuffer, pos, 4);
+        Array.Copy(bytes, 0, outputBuffer, pos, 4);
         pos += 4;
         outputBuffer[pos] = (byte)0;
         for (j = 0; j < outputBuffer.Length - 5 - 1; j++)
@@ -453,12 +452,12 @@ namespace TalreVel
 
         bytes = BitConverter.GetBytes(maxFlow);
         CommonNamespace.Common.ReverseBytes(bytes, 0, 4);
-        Array.Copy((Array)bytes, 0, (Array)outputBuffer, pos, 4);
+        Array.Copy(bytes, 0, outputBuffer, pos, 4);
         pos += 4;
 
         bytes = BitConverter.GetBytes(minFlow);
         CommonNamespace.Common.ReverseBytes(bytes, 0, 4);
-        Array.Copy((Array)bytes, 0, (Array)outputBuffer, pos, 4);
+        Array.Copy(bytes, 0, outputBuffer, pos, 4);
         pos += 4;
 
         outputBuffer[pos] = (byte)0;
@@ -757,7 +756,7 @@ namespace TalreVel
     /// </summary>
     private bool Calibration(byte[] hartId)
     {
-        bool impulseOutputsChanged = false;
+        bool outputCurrentFixed = false;
         try
         {
             int nBytesRead = 0;
@@ -801,9 +800,9 @@ namespace TalreVel
                         // e.g. 5.0 / 0.25 = 20.0. Otherwise the first value is used as the current
                         // directly. A second value of 0 gives infinity through double division
                         // rather than an exception.
-                        if (_mainWnd.AppSettings.Common.Method == (int)MainWindow.tWiringMethod.Method4Wires) //V / R
+                        if (_mainWnd.AppSettings.Common.Method == AppSettings_Common.tMethod.voltage_method) //V / R
                             currentSet = val1.Value / val2.Value;
-                        else //V / 250
+                        else
                             currentSet = val1.Value;
                         s = string.Format("{0}: {1} {2}", title, CommonNamespace.StringProvider.GetString("HARTCalibr_SetActualCurrent"), CommonNamespace.FloatFormatter.SetD(currentSet, "F4"));
                         _mainWnd.SetStatusInfo_Status(s);
@@ -823,9 +822,9 @@ namespace TalreVel
                         partnum = CONST_CURRENT_HIGH;
                         if (!_mainWnd.RequestUserInputMeasurment(currentSet, val1, val2, ""))
                             throw new Exception(CommonNamespace.StringProvider.GetString("HARTCalibr_CalibrationRejection"));
-                        if (_mainWnd.AppSettings.Common.Method == (int)MainWindow.tWiringMethod.Method4Wires) //V / R
+                        if (_mainWnd.AppSettings.Common.Method == AppSettings_Common.tMethod.voltage_method) //V / R
                             currentSet = val1.Value / val2.Value;
-                        else //V / 250
+                        else
                             currentSet = val1.Value;
                         s = string.Format("{0}: {1} {2}", title, CommonNamespace.StringProvider.GetString("HARTCalibr_SetActualCurrent"), CommonNamespace.FloatFormatter.SetD(currentSet, "F4"));
                         _mainWnd.SetStatusInfo_Status(s);
@@ -845,9 +844,9 @@ namespace TalreVel
                         partnum = CONST_CURRENT_HIGH;
                         if (!_mainWnd.RequestUserInputMeasurment(currentSet, val1, val2, ""))
                             throw new Exception(CommonNamespace.StringProvider.GetString("HARTCalibr_CalibrationRejection"));
-                        if (_mainWnd.AppSettings.Common.Method == (int)MainWindow.tWiringMethod.Method4Wires) //V / R
+                        if (_mainWnd.AppSettings.Common.Method == AppSettings_Common.tMethod.voltage_method) //V / R
                             currentSet = val1.Value / val2.Value;
-                        else //V / 250
+                        else
                             currentSet = val1.Value;
                         // The test passes only strictly inside 10 ± 0.032, i.e. 9.968 < I <
                         // 10.032; a value exactly on either bound fails. Returning here leaves the
@@ -919,12 +918,12 @@ namespace TalreVel
                         if (partnum != CONST_OUT_CURRENT)
                             break;
                         else
-                            impulseOutputsChanged = (currentSet != 0);
+                            outputCurrentFixed = (currentSet != 0);
                         break;
                     }
                 }
-                // terr starts as no_error and is still timeout here only if every attempt timed
-                // out. Three silent attempts become a Timeout error.
+                // terr starts as no_error and is still timeout here only if the last attempt timed
+                // out, whatever the attempts before it got; that becomes a Timeout error.
                 if (terr != ILoggerDescription.TypeError.no_error)
                 {
                     if (!_stop)
@@ -950,7 +949,7 @@ namespace TalreVel
             // one.
             try
             {
-                if (impulseOutputsChanged)
+                if (outputCurrentFixed)
                     SetOutputCurrent(hartId, 0.0f);
             }
             catch (Exception exc)
@@ -967,7 +966,7 @@ namespace TalreVel
     /// </summary>
     private bool Verification(byte[] hartId, byte[] uniqueId, WindowCategoriesHARTCalibration_BrilatoAttributes data, byte AdapterVersion)
     {
-        bool impulseOutputsChanged = false;
+        bool outputCurrentFixed = false;
         try
         {
             int nBytesRead = 0;
@@ -1038,7 +1037,7 @@ namespace TalreVel
                             throw new Exception(CommonNamespace.StringProvider.GetString("HARTCalibr_VerificationRejection"));
                         // Voltage and resistance are recorded only in four-wire mode. In the other
                         // mode both are stored as 0 and the entered value is the current.
-                        if (_mainWnd.AppSettings.Common.Method == (int)MainWindow.tWiringMethod.Method4Wires)
+                        if (_mainWnd.AppSettings.Common.Method == AppSettings_Common.tMethod.voltage_method)
                         {
                             results.CurrentLow = val1.Value / val2.Value;
                             results.VoltageLow = val1.Value;
@@ -1075,7 +1074,7 @@ namespace TalreVel
                         logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, s);
                         if (!_mainWnd.RequestUserInputMeasurment(currentSet, val1, val2, CommonNamespace.StringProvider.GetString("HARTCalibr_VerificationPoint2")))
                             throw new Exception(CommonNamespace.StringProvider.GetString("HARTCalibr_VerificationRejection"));
-                        if (_mainWnd.AppSettings.Common.Method == (int)MainWindow.tWiringMethod.Method4Wires)
+                        if (_mainWnd.AppSettings.Common.Method == AppSettings_Common.tMethod.voltage_method)
                         {
                             results.CurrentHigh = val1.Value / val2.Value;
                             results.VoltageHigh = val1.Value;
@@ -1155,7 +1154,7 @@ namespace TalreVel
                         if (partnum != CONST_OUT_CURRENT)
                             break;
                         else
-                            impulseOutputsChanged = (currentSet != 0);
+                            outputCurrentFixed = (currentSet != 0);
                         break;
                     }
                 }
@@ -1197,7 +1196,7 @@ namespace TalreVel
         {
             try
             {
-                if (impulseOutputsChanged)
+                if (outputCurrentFixed)
                     SetOutputCurrent(hartId, 0.0f);
             }
             catch (Exception exc)
@@ -1481,8 +1480,7 @@ namespace TalreVel
     /// </summary>
     bool GetBindingData(byte[] hartId, byte[] uniqueId, WindowCategoriesHARTCalibration_BrilatoAttributes data)
     {
-        WindowBindingData.tInputType inputType = WindowBindingData.tInputType.Size;
-        inputType = WindowBindingData.tInputType.Partial;
+        WindowBindingData.tInputType inputType = WindowBindingData.tInputType.Partial;
         if (GetBindingDataInt(hartId, uniqueId, data, inputType))
         {
             _defaultDu = data.Du;
@@ -1524,7 +1522,7 @@ namespace TalreVel
     /// </summary>
     private bool SetDynamicRange(byte[] hartId, byte[] uniqueId, float minFlow, float maxFlow)
     {
-        float currentMaxFlow, newMaxFlow, currentMinFlow, final_max_setting;
+        float currentMaxFlow, newMaxFlow, maxFlowFromHart, final_max_setting;
         ILogger logger;
         BrilatoDevice_ParamsDescr.Param pMaxFlow = null;
         BrilatoDevice brilato = _mainWnd.Main.MainManager.BrilatoDevice;
@@ -1533,7 +1531,7 @@ namespace TalreVel
         string s;
         try
         {
-            currentMaxFlow = newMaxFlow = currentMinFlow = final_max_setting = 0;
+            currentMaxFlow = newMaxFlow = maxFlowFromHart = final_max_setting = 0;
             pMaxFlow = null;
             s = string.Format("{0} [{1}-{2}]",
               CommonNamespace.StringProvider.GetString("HARTCalibr_DynamicRangeSetup"),
@@ -1583,7 +1581,7 @@ namespace TalreVel
                 if (BrilatoDevice_Version.GetGeneration(devtype, version) > 0)
                 {
                     pMaxFlow = _mainWnd.Main.MainManager.BrilatoDevice.Data.GetParam(BrilatoDevice_ParamsDescr.Param.tPublicType.MaxFlowFloat);
-                    Params4Write.Params4Write.Add(new BrilatoDevice.BrilatoDevice_WriteData(pMaxFlow, (float)newMaxFlow));
+                    Params4Write.Params4Write.Add(new BrilatoDevice.BrilatoDevice_WriteData(pMaxFlow, newMaxFlow));
                     final_max_setting = newMaxFlow;
                 }
                 else
@@ -1637,9 +1635,9 @@ namespace TalreVel
                 MessageBoxResult mbr;
                 do
                 {
-                    if (!GetMaxFlowFromHART(hartId, uniqueId, ref currentMinFlow))
+                    if (!GetMaxFlowFromHART(hartId, uniqueId, ref maxFlowFromHart))
                         return false;
-                    if (currentMinFlow == final_max_setting)
+                    if (maxFlowFromHart == final_max_setting)
                         break;
                     mbr = _mainWnd.MyMessageBox(CommonNamespace.StringProvider.GetString("HARTCalibr_SwitchOffSwitchOn"), CommonNamespace.StringProvider.GetString("MessageBoxes_Confirmation"), MessageBoxButton.OKCancel, MessageBoxImage.Asterisk);
                     if (mbr == MessageBoxResult.Cancel)
@@ -1648,30 +1646,30 @@ namespace TalreVel
             }
             else
             {
-                if (!GetMaxFlowFromHART(hartId, uniqueId, ref currentMinFlow))
+                if (!GetMaxFlowFromHART(hartId, uniqueId, ref maxFlowFromHart))
                     return false;
                 float minsignum = (minFlow < 0 ? -1.0f : 1.0f);
                 // Each end of the range may be at most 1.25 times the magnitude read by command
-                // 14, which currentMinFlow holds here. Example: a read of 72 gives a limit of 90;
+                // 14, which maxFlowFromHart holds here. Example: a read of 72 gives a limit of 90;
                 // 90 passes because the test is a strict >, and 90.1 fails. The message shows the
                 // limit with the sign of the requested value, so a minFlow of -100 shows -90.
-                if (Math.Abs(minFlow) > Math.Abs(currentMinFlow) * 1.25)
+                if (Math.Abs(minFlow) > Math.Abs(maxFlowFromHart) * 1.25)
                 {
                     s = string.Format("{0} (Q(4mA)={1}, Qmax={2})",
                       CommonNamespace.StringProvider.GetString("HARTCalibr_InvalidGMin"),
                       CommonNamespace.FloatFormatter.Set(minFlow, "F1"),
-                      CommonNamespace.FloatFormatter.Set(currentMinFlow * 1.25f * minsignum, "F1"));
+                      CommonNamespace.FloatFormatter.Set(maxFlowFromHart * 1.25f * minsignum, "F1"));
                     _mainWnd.MyMessageBox(s, CommonNamespace.StringProvider.GetString("MessageBoxes_Information"), MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, s);
                     return false;
                 }
                 float maxsignum = (maxFlow < 0 ? -1.0f : 1.0f);
-                if (Math.Abs(maxFlow) > Math.Abs(currentMinFlow) * 1.25)
+                if (Math.Abs(maxFlow) > Math.Abs(maxFlowFromHart) * 1.25)
                 {
                     s = string.Format("{0} (Q(20mA)={1}, Qmax={2})",
                       CommonNamespace.StringProvider.GetString("HARTCalibr_InvalidGMax"),
                       CommonNamespace.FloatFormatter.Set(maxFlow, "F1"),
-                      CommonNamespace.FloatFormatter.Set(currentMinFlow * 1.25f * maxsignum, "F1"));
+                      CommonNamespace.FloatFormatter.Set(maxFlowFromHart * 1.25f * maxsignum, "F1"));
                     _mainWnd.MyMessageBox(s, CommonNamespace.StringProvider.GetString("MessageBoxes_Information"), MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, s);
                     return false;
@@ -1942,7 +1940,6 @@ namespace TalreVel
         ILogger logger = _interParameters.MainManager;
         WindowCategoriesHARTCalibration_Pair pair = new WindowCategoriesHARTCalibration_Pair();
         WindowCategoriesHARTCalibration_BrilatoAttributes data = new WindowCategoriesHARTCalibration_BrilatoAttributes();
-        DBHart_VerificationTbl_Data dbHARTData = new DBHart_VerificationTbl_Data();
         byte[] hartId = new byte[5];
         byte[] uniqueId = new byte[8];
         float newMinFlow = 0.0f, newMaxFlow = 0.0f;
@@ -2021,8 +2018,8 @@ namespace TalreVel
                 return;
             }
             // The range is stored only after the read-back matched.
-            _verificationData.DynRangeMin = (float)newMinFlow;
-            _verificationData.DynRangeMax = (float)newMaxFlow;
+            _verificationData.DynRangeMin = newMinFlow;
+            _verificationData.DynRangeMax = newMaxFlow;
             AddInfoToDatabase(_verificationData);
             s = string.Format("{0}", CommonNamespace.StringProvider.GetString("HARTCalibr_VerificationSuccessfullyCompleted"));
             logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, s);
@@ -2107,12 +2104,12 @@ namespace TalreVel
                 logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, CommonNamespace.StringProvider.GetString("HARTCalibr_Byte3Mismatch"));
                 return false;
             }
-            hartId[0] = (byte)inputBuffer[ind + 7];
-            hartId[1] = (byte)inputBuffer[ind + 8];
-            AdapterVersion = (byte)inputBuffer[ind + 12];
-            hartId[2] = (byte)inputBuffer[ind + 15];
-            hartId[3] = (byte)inputBuffer[ind + 16];
-            hartId[4] = (byte)inputBuffer[ind + 17];
+            hartId[0] = inputBuffer[ind + 7];
+            hartId[1] = inputBuffer[ind + 8];
+            AdapterVersion = inputBuffer[ind + 12];
+            hartId[2] = inputBuffer[ind + 15];
+            hartId[3] = inputBuffer[ind + 16];
+            hartId[4] = inputBuffer[ind + 17];
             logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, string.Format("Success, HART ID {0} {1} {2} {3} {4}", hartId[0].ToString("X2"), hartId[1].ToString("X2"), hartId[2].ToString("X2"), hartId[3].ToString("X2"), hartId[4].ToString("X2")));
         }
         catch (Exception exc)
@@ -2146,7 +2143,7 @@ namespace TalreVel
                 return false;
             }
             for (k = 0; k < 8; k++)
-                uniqueId[k] = (byte)inputBuffer[ind + 16 + k];
+                uniqueId[k] = inputBuffer[ind + 16 + k];
             logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, string.Format("Success, Unique ID {0} {1} {2} {3} {4} {5} {6} {7}", uniqueId[0].ToString("X2"), uniqueId[1].ToString("X2"), uniqueId[2].ToString("X2"), uniqueId[3].ToString("X2"), uniqueId[4].ToString("X2"), uniqueId[5].ToString("X2"), uniqueId[6].ToString("X2"), uniqueId[7].ToString("X2")));
         }
         catch (Exception exc)
@@ -2186,7 +2183,7 @@ namespace TalreVel
                 Array.Copy(inputBuffer, ind + 10, bytes, 0, 4);
                 CommonNamespace.Common.ReverseBytes(bytes, 0, 4);
                 current = BitConverter.ToSingle(bytes, 0);
-                if (cmd == 45 || cmd == 46)
+                if (cmd == CONST_CURRENT_LOW || cmd == CONST_CURRENT_HIGH)
                     logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, string.Format("{0} {1} {2}", CommonNamespace.StringProvider.GetString("HARTCalibr_CurrentWasCalibrated"), CommonNamespace.FloatFormatter.Set(current, "F5"), "mA"));
                 else
                     logger.OnInformation(ILoggerDescription.ExceptionSource.CommunicationChannel, string.Format("{0} {1} {2}", CommonNamespace.StringProvider.GetString("HARTCalibr_CurrentWasSet"), CommonNamespace.FloatFormatter.Set(current, "F5"), "mA"));
@@ -2572,13 +2569,11 @@ namespace TalreVel
     {
         try
         {
-            bool res;
             bool mustCreateTable = false;
             _mainWnd.OnShowBusyIndicator();
             if (mustCreateTable)
                 CreateVerificationTable();
-            res = AddVerificationData(verificationData);
-            return res;
+            return AddVerificationData(verificationData);
         }
         catch (Exception exc) { return false; }
         finally
@@ -2734,7 +2729,7 @@ namespace TalreVel
     {
       PrintDialog printDlg = new PrintDialog();
       printDlg.UserPageRangeEnabled = true;
-      printDlg.MinPage = (uint)1;
+      printDlg.MinPage = 1;
       printDlg.MaxPage = (uint)_documentViewer.GetDocumentCnt();
       Nullable<bool> result = printDlg.ShowDialog();
       if ((result != null) && ((bool)result))
