@@ -499,7 +499,6 @@ namespace Communications
 			string ansBuff = "";
 			DateTime stime = System.DateTime.Now;
 			CommonNamespace.ILoggerDescription.TypeError res;
-			string okey = _Connect;
 
 			try
 			{
@@ -533,7 +532,7 @@ namespace Communications
 
 					if (res == CommonNamespace.ILoggerDescription.TypeError.no_error)
 					{
-						if (ansBuff.IndexOf(okey) != -1)
+						if (ansBuff.IndexOf(_Connect) != -1)
 						{
 							string modref = ansBuff;
 							modref = modref.Replace("\r", "");

@@ -258,14 +258,14 @@ namespace Communications
                             {
                                 // The analyzer wrote the decoded reply into bufPar.RxBuffer, not
                                 // into the internal buffer, and nBytesCorrect is its length.
-                                bufPar.RxLength = (int)nBytesCorrect;
+                                bufPar.RxLength = nBytesCorrect;
                                 TransactionOk = true;
                             }
 
                             // Если анализ байт вернул ошибку, все равно запомним количество байт, 
                             // которое должно было бы появиться
 
-                            bufPar.RxLength = (int)nBytesCorrect;
+                            bufPar.RxLength = nBytesCorrect;
                             // Leaves only the switch. The loop ends below only after a successful
                             // check; otherwise it reads more.
                             break;
@@ -750,7 +750,7 @@ namespace Communications
                             break;
 
                         case MARKER_ASCII_END1:
-                            // После стартового байта вместе с ним присутствует ASCII_END_BYTE1, ASCII_END_BYTE2
+                            // После стартового байта вместе с ним присутствует MARKER_ASCII_END1, MARKER_ASCII_END2
                             // нужно  проверить только стартовый байт
 
                             if (nState != 1) continue;
@@ -758,7 +758,7 @@ namespace Communications
                             break;
 
                         case MARKER_ASCII_END2:
-                            // Обработка байта ASCII_END_BYTE2
+                            // Обработка байта MARKER_ASCII_END2
 
                             if (nState == 2)
                             {
@@ -1031,10 +1031,10 @@ namespace Communications
                                     // from ids + 10.
                                     if (cnt > 2)//собственно Modbus пакет внутри HART
                                     {
-                                        byte[] t2 = new byte[cnt - 2];
-                                        Array.Copy(_buf.RxBuffer, ids + 8 + 2, t2, 0, t2.Length);
-                                        Array.Copy(t2, 0, _buf.RxBuffer, 0, t2.Length);
-                                        _buf.RxLength = t2.Length;
+                                        byte[] modbusFrame = new byte[cnt - 2];
+                                        Array.Copy(_buf.RxBuffer, ids + 8 + 2, modbusFrame, 0, modbusFrame.Length);
+                                        Array.Copy(modbusFrame, 0, _buf.RxBuffer, 0, modbusFrame.Length);
+                                        _buf.RxLength = modbusFrame.Length;
                                     }
                                     return AnalizeBuffer_ModbusRTU(buffer, ref nBytesRead, ref strLastError, rtuddd);
                                 }

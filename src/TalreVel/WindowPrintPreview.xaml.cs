@@ -7,11 +7,11 @@ namespace TalreVel
 {
     public partial class WindowPrintPreview : Window
     {
-        public delegate void OnProntDelegate();
-        private OnProntDelegate _onPrint;
+        public delegate void OnPrintDelegate();
+        private OnPrintDelegate _onPrint;
 
         private FixedDocument _document;
-        public WindowPrintPreview(FixedDocument document, OnProntDelegate onPrint)
+        public WindowPrintPreview(FixedDocument document, OnPrintDelegate onPrint)
         {
             _onPrint = onPrint;
             _document = document;

@@ -120,9 +120,7 @@ namespace TalreVel
 
         public WindowReportProperties ReStoreWindowReportProperties()
         {
-            WindowReportProperties properties = null;
-            properties = WindowReportProperties.Load(PATH_Properties);
-            return properties;
+            return WindowReportProperties.Load(PATH_Properties);
         }
         public void StoreWindowReportProperties(WindowReportProperties settings)
         {

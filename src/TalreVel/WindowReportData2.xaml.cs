@@ -214,10 +214,7 @@ namespace TalreVel
 
         public WindowReportProperties ReStoreWindowReportProperties()
         {
-            WindowReportProperties result = null;
-            result = WindowReportProperties.Load(PATH_Properties);
-
-            return result;
+            return WindowReportProperties.Load(PATH_Properties);
         }
 
         //###############################################

@@ -103,7 +103,7 @@ namespace TalreVel
             try
             {
                 // With _data null this throws, and the catch keeps the voltage fallback.
-                method = (AppSettings_Common.tMethod)_data.Method;
+                method = _data.Method;
             }
             catch (Exception) { }
 
@@ -141,7 +141,7 @@ namespace TalreVel
 
             // AdapterType 2 gets the test-report header; every other value gets the verification
             // header.
-            switch ((int)_data.AdapterType)
+            switch (_data.AdapterType)
             {
                 
                 case 2: textHeader.Text = StringProvider.GetString("HARTCalibrReport_TestReportTable"); break;
@@ -165,7 +165,7 @@ namespace TalreVel
 
             // The unique-ID line is shown only for these device types; Hidden keeps its row space
             // for the others.
-            switch ((ushort)_data.DevType)
+            switch (_data.DevType)
             {
                 case 0:
                 case 5889:
@@ -232,9 +232,7 @@ namespace TalreVel
         /// </summary>
         public WindowReportProperties ReStoreWindowReportProperties()
         {
-            WindowReportProperties set = null;
-            set = WindowReportProperties.Load(PATH_Properties);
-            return set;
+            return WindowReportProperties.Load(PATH_Properties);
         }
 
         /// <summary>

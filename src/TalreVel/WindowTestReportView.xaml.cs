@@ -40,8 +40,7 @@ namespace TalreVel {
         private System.Windows.Media.Imaging.BitmapImage LoadImage(string filename) {
             // Pack URI into this assembly's Resources folder, so the file must be built in as a
             // resource.
-            System.Windows.Media.Imaging.BitmapImage image = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/TalreVel;component/Resources/"+filename, System.UriKind.Relative));
-            return image;
+            return new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/TalreVel;component/Resources/"+filename, System.UriKind.Relative));
         }
 
         public System.Windows.Controls.Grid CategoriesContent {
